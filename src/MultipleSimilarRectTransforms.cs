@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// Non-generic subclass so Unity can serialize it in the inspector.
+/// </summary>
+[System.Serializable]
+public class MultipleSimilarRectTransforms : MultipleSimilarObjects<RectTransform>
+{
+}

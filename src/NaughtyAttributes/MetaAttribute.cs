@@ -1,0 +1,10 @@
+namespace NaughtyAttributes
+{
+	/// <summary>
+	/// Order is a settable integer on every meta attribute.
+	/// </summary>
+	public abstract class MetaAttribute : NaughtyAttribute
+	{
+		public int Order { get; set; }
+	}
+}

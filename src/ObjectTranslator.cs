@@ -1,0 +1,76 @@
+using System;
+using System.Collections;
+using UnityEngine;
+
+public class ObjectTranslator : MonoBehaviour
+{
+    [SerializeField] private AnimationCurve _show;
+    [SerializeField] private AnimationCurve _hide;
+    [SerializeField] private Transform _hided;
+    [SerializeField] private Transform _base;
+    [SerializeField] private Transform _baseFlashed;
+    [SerializeField] private float _timeToSlide = 0.5f;
+
+    /// <summary>
+    /// Returns the fraction of the slide done: with length 0.5 and 0.2 s left, 1 - 0.2/0.5 = 0.6.
+    /// </summary>
+    private float Way(float whenEnd, float length)
+    {
+        var now = Time.time;
+
+        return 1f - (whenEnd - now) / length;
+    }
+
+    private IEnumerator MoveNext(float time, Transform tr, Transform start, Transform end,
+        AnimationCurve curve, Action callback)
+    {
+        var timeToEnd = Time.time + time;
+
+        // The computed way is evaluated but never applied to the transform; only the callback runs
+        // at the end.
+        while (timeToEnd > Time.time)
+        {
+            var way = Way(timeToEnd, time);
+
+            if (curve != null)
+            {
+                way = curve.Evaluate(way);
+            }
+
+            yield return null;
+        }
+
+        callback?.Invoke();
+    }
+
+    public void ShowFlashed(Transform tr, bool instant = false, Action action = null)
+    {
+        StopAllCoroutines();
+        tr.position = _baseFlashed.position;
+        tr.gameObject.SetActive(true);
+    }
+
+    public void Show(Transform tr, bool instant = false, Action action = null)
+    {
+        StopAllCoroutines();
+        tr.position = _base.position;
+        tr.gameObject.SetActive(true);
+    }
+
+    public void Hide(Transform tr, bool instant = false, Action action = null)
+    {
+        StopAllCoroutines();
+        // The callback is extended so the object is deactivated when the slide completes.
+        action += () => { tr.gameObject.SetActive(false); };
+
+        // Instant hide moves the object to the hidden point and returns without running the
+        // callback, so the object stays active.
+        if (instant)
+        {
+            tr.position = _hided.position;
+            return;
+        }
+
+        StartCoroutine(MoveNext(_timeToSlide, tr, _base, _hided, _hide, action));
+    }
+}

@@ -1,0 +1,5 @@
+/// <summary>
+/// Declares no members, so instances carry no configuration.
+/// </summary>
+public class RuntimeTestConfig {
+}

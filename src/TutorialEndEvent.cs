@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// Parameterless analytics event.
+/// </summary>
+public class TutorialEndEvent : CustomEvent
+{
+    
+}
