@@ -74,7 +74,7 @@ public class AnalyticsBroker
     /// <summary>
     /// Reports which out-of-paint action was taken and its cost.
     /// </summary>
-    public static void OutOfPaintAction(OutOfPaintAction action, int cost)
+    public static void OutOfPaintAction(OutOfPaintAction action, int cost = 0)
     {
         _outOfPaintActionEvent.WriteAndSend(action, cost);
     }

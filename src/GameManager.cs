@@ -194,9 +194,9 @@ public class GameManager : SingletonMonobeh<GameManager>
         {
             if (_levelSet.IsTutorial)
             {
-                AnalyticsBroker.TutorialStepCompleted((uint)(_currentPartIndex - 1));
+                AnalyticsBroker.TutorialStepCompleted((_currentPartIndex - 1));
             }
-            AnalyticsBroker.MiniLevelEnd(PhasesManager.Instance.Progress.Currentlevel, (uint)(_currentPartIndex - 1), _currentScenarioSequenceText);
+            AnalyticsBroker.MiniLevelEnd(PhasesManager.Instance.Progress.Currentlevel, (_currentPartIndex - 1), _currentScenarioSequenceText);
         }
         _tapToNextPartActivatables.Enable();
         OnFinish();
@@ -335,7 +335,7 @@ public class GameManager : SingletonMonobeh<GameManager>
         InputManager.Instance.Hide();
         GameManager.Instance.ProjectilesCountActivatable.Disable();
         _loseWindow.Show();
-        AnalyticsBroker.GameOver(PhasesManager.Instance.Progress.Currentlevel, (uint)_partCounter, _currentScenarioSequenceText);
+        AnalyticsBroker.GameOver(PhasesManager.Instance.Progress.Currentlevel, _partCounter, _currentScenarioSequenceText);
         SingletonMonobeh<GameLevelObject>.Instance.StopRotateCurrent();
         _orbitsController.StopRotateCurrent();
         SingletonMonobeh<GameLevelObject>.Instance.JustHide();
@@ -452,7 +452,7 @@ public class GameManager : SingletonMonobeh<GameManager>
                 {
                     AnalyticsBroker.TutorialStart();
                 }
-                AnalyticsBroker.LevelStart(progressState.Currentlevel, (uint)SingletonMonobeh<GameManager>.Instance.CoinsCollected);
+                AnalyticsBroker.LevelStart(progressState.Currentlevel, SingletonMonobeh<GameManager>.Instance.CoinsCollected);
             }
 
             RotationSequence sequence;
@@ -485,7 +485,7 @@ public class GameManager : SingletonMonobeh<GameManager>
             }
             _seqCounter.text = text;
             _currentScenarioSequenceText = text;
-            AnalyticsBroker.MiniLevelStart(progressState.Currentlevel, (uint)_currentPartIndex - 1, _currentScenarioSequenceText);
+            AnalyticsBroker.MiniLevelStart(progressState.Currentlevel, _currentPartIndex - 1, _currentScenarioSequenceText);
             SingletonMonobeh<GameLevelObject>.Instance.PlaceNewObject(_currentPart, sequence, () =>
             {
                 DestroyCurrentCoin();

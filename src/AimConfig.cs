@@ -1,0 +1,9 @@
+/// <summary>
+/// Random scale and offsets for one bonus target.
+/// </summary>
+public struct AimConfig
+{
+    public float scale;
+    public float paddingY;
+    public float paddingZ;
+}

@@ -1,0 +1,8 @@
+/// <summary>
+/// Which ad grants a continue.
+/// </summary>
+public enum RewardedType
+{
+    RewardedVideo,
+    Interstitial,
+}
