@@ -156,10 +156,12 @@ namespace UnityEngine
             return default;
         }
 
+        private static readonly Material DefaultMaterial = new Material(Shader.Find("Standard")) { name = "Default-Material" };
+
         public static GameObject CreatePrimitive(PrimitiveType type)
         {
             var go = new GameObject(type.ToString());
-            go.AddComponent<MeshRenderer>();
+            go.AddComponent<MeshRenderer>().sharedMaterial = DefaultMaterial;
             if (type == PrimitiveType.Sphere) go.AddComponent<SphereCollider>();
             else go.AddComponent<BoxCollider>();
             return go;
