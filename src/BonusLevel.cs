@@ -137,6 +137,7 @@ public class BonusLevel : MonoBehaviour
     private void Awake()
     {
         _button.onClick.AddListener(OnClick);
+        GameManager.Instance.OnProjectileAchieve += OnProjectileResult;
     }
 
     private void OnDestroy()

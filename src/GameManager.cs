@@ -23,6 +23,7 @@ public class GameManager : SingletonMonobeh<GameManager>
     private int _currentPartIndex = 0;
     [SerializeField] private UnityStandardAssets.ImageEffects.BlurOptimized _blurOptimized;
     private Coin _currentCoin;
+    [SerializeField] private Coin _coinToSpawn;
     [SerializeField] private Toggle _trajectoryToggle;
     private bool? _debugTrajectoryOn;
     private GameConfig _config = new GameConfig();
@@ -116,6 +117,12 @@ public class GameManager : SingletonMonobeh<GameManager>
 
     public void SpawnCoin()
     {
+        // At most one coin a part, placed by the sphere drawer on the capsule so it turns with it.
+        if (_currentCoin == null && _currentPart != null && _currentPart.CanSpawnCoin())
+        {
+            Transform capsule = SingletonMonobeh<GameLevelObject>.Instance.CurrentCapsule.transform;
+            _currentCoin = Instantiate(_coinToSpawn, SingletonMonobeh<SphereDrawer>.Instance.GetNextRandomPosition(capsule), Quaternion.identity, capsule);
+        }
     }
 
     public GameConfig Config

@@ -45,3 +45,13 @@ public sealed class Run : IDisposable
         if (File.Exists(Prefs)) File.Delete(Prefs);
     }
 }
+
+public static class Plays
+{
+    /// <summary>Throws that colour every side of the tutorial's two parts (two and three tiers).</summary>
+    public static readonly string[] FirstTutorialPart = { "tap TapToPlayButton", "wait 1.5", "pull 0.5", "wait 1", "pull 0.3", "wait 2.5" };
+    public static readonly string[] SecondTutorialPart = { "tap TapToNextButton", "wait 1.5", "pull 0.5", "wait 1", "pull 0.3", "wait 1", "pull 0.8", "wait 2.5" };
+
+    public static Run FinishTutorialLevel(this Run run) =>
+        run.Do(FirstTutorialPart).Do(SecondTutorialPart).Do("tap TapToNextButton", "wait 1.5");
+}

@@ -192,6 +192,10 @@ namespace Play
                 new Translation { key = "amazing", text = "Amazing!" },
             });
 
+            // The managers wake first, as the project's script execution order has them.
+            var game = Obj("GameManager").AddComponent<GameManager>();
+            var phases = Obj("PhasesManager").AddComponent<PhasesManager>();
+
             // Camera rig: turns front for play and back for the level view.
             var rig = Obj("CameraRig");
             var rotation = rig.AddComponent<RotationTranslator>().Set("_animationCurve", Ease());
@@ -383,8 +387,6 @@ namespace Play
             analytics.AddComponent<AnalyticsInitializerAppsflyer>();
 
             var spawnPoint = Obj("ProjectileSpawn", null, 0, -0.2f, -10.96f).transform;
-            var game = Obj("GameManager").AddComponent<GameManager>();
-            var phases = Obj("PhasesManager").AddComponent<PhasesManager>();
             game.Set("_set", curves).Set("_prefabsLib", prefabsLib).Set("_defaultValues", defaults).Set("_loseWindow", lose)
                 .Set("_timerCircle", timer).Set("pathsAndUrls", paths).Set("_blurOptimized", blur).Set("_trajectoryToggle", trajectoryToggle)
                 .Set("_orbitsController", orbits).Set("_rotationSequence", new RotationSequence()).Set("_difficultyWallText", difficultyText).Set("_amazingDialog", amazing)
@@ -397,7 +399,7 @@ namespace Play
                 .Set("_curveY", new AnimationCurve(new Keyframe(0, 0, 0, 2), new Keyframe(0.5f, 0.5f), new Keyframe(1, 0, -2, 0)))
                 .Set("_curveSpeedFade", AnimationCurve.Linear(0, 0, 4, 4)).Set("_missTarget", Obj("MissTarget", null, 0, 0, 2.5f).transform)
                 .Set("_projectilesCountActivatable", ballsHolder).Set("_partCounterText", partCounterText).Set("_coinsView", coinsView)
-                .Set("_projectilesCountSlider", countSlider);
+                .Set("_projectilesCountSlider", countSlider).Set("_coinToSpawn", coin);
             phases.Set("_cameraRotator", cameraRotator).Set("_levelsLib", levels).Set("_tapToNextOnColorized", nextLevel).Set("_tapToPlay", tapToPlay)
                 .Set("_view", levelNumber).Set("levelView", levelProgress).Set("_activatablesOnColorized", nextLevelGroup)
                 .Set("_activatablesTapToPlayOnColorized", overlayGroup).Set("_levelStartActivatables", levelStart);
@@ -471,7 +473,7 @@ namespace Play
                 for (int ring = 0; ring < fields.Length; ring++)
                 {
                     float size = 0.5f + 0.75f * ring;
-                    var box = Box("Ring" + ring, aimRoot.transform, new Vector3(0, 0, 0.1f * ring), new Vector3(size, size, 0.1f), GlobalConstants.AimLayer);
+                    var box = Box("Ring" + ring, aimRoot.transform, new Vector3(0, 0, 0.1f * ring), new Vector3(size, size, 0.5f), GlobalConstants.AimLayer);
                     fields[ring] = box.AddComponent<ScoreField>().Set("_indexOfScoreInConfig", ring).Set("_collider", box.GetComponent<Collider>())
                         .Set("_animation", Anim(box, "Flash", 0.3f)).Set("_renderer", box.GetComponent<MeshRenderer>())
                         .Set("_textMesh", box.AddComponent<TextMesh>());
