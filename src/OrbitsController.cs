@@ -9,10 +9,28 @@ public class OrbitsController : MonoBehaviour
 
     public void StopRotateCurrent()
     {
+        if (_bigOrbit != null)
+        {
+            _bigOrbit.StopRotateCurrent();
+        }
+
+        if (_smallOrbit != null)
+        {
+            _smallOrbit.StopRotateCurrent();
+        }
     }
 
     public void ContinueRotate()
     {
+        if (_bigOrbit != null)
+        {
+            _bigOrbit.ContinueRotate();
+        }
+
+        if (_smallOrbit != null)
+        {
+            _smallOrbit.ContinueRotate();
+        }
     }
 
     public void Activate(bool val)

@@ -55,3 +55,21 @@ public static class Plays
     public static Run FinishTutorialLevel(this Run run) =>
         run.Do(FirstTutorialPart).Do(SecondTutorialPart).Do("tap TapToNextButton", "wait 1.5");
 }
+
+public static class Walls
+{
+    /// <summary>Stops the orbits and turns each so its first wall stands at the given angle from
+    /// the front of the object: 0 is in the way of a throw, 90 clears it.</summary>
+    public static Run WallsAt(this Run run, float angle)
+    {
+        foreach (var orbit in Resources.FindObjectsOfTypeAll<WallBlockOrbit>())
+        {
+            orbit.GetComponent<ObjectSequenceRotator>().rotationSpeed = 0;
+            var rotor = orbit.GetComponentsInChildren<WallRotor>().FirstOrDefault();
+            if (rotor != null) orbit.transform.rotation = Quaternion.Euler(0, angle, 0) * Quaternion.Inverse(rotor.transform.localRotation);
+        }
+        return run;
+    }
+
+    public static Run HitAWall(this Run run) => run.WallsAt(0).Do("pull 0.5", "wait 0.5");
+}

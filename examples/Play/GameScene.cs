@@ -168,7 +168,7 @@ namespace Play
             var coin = coinObject.AddComponent<Coin>();
 
             var walls = new WallBlock[3];
-            float[] widths = { 0.6f, 1.0f, 1.6f };
+            float[] widths = { 0.8f, 1.4f, 2.2f };
             for (int i = 0; i < walls.Length; i++)
             {
                 var wall = Box("Wall" + (BlockWallType)i, _prefabs, new Vector3(0, 1.2f, 0), new Vector3(widths[i], 2.8f, 0.3f), GlobalConstants.WallLayer);
