@@ -26,8 +26,6 @@ public class ObjectTranslator : MonoBehaviour
     {
         var timeToEnd = Time.time + time;
 
-        // The computed way is evaluated but never applied to the transform; only the callback runs
-        // at the end.
         while (timeToEnd > Time.time)
         {
             var way = Way(timeToEnd, time);
@@ -37,6 +35,7 @@ public class ObjectTranslator : MonoBehaviour
                 way = curve.Evaluate(way);
             }
 
+            tr.position = Vector3.Lerp(start.position, end.position, way);
             yield return null;
         }
 

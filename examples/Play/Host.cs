@@ -32,8 +32,15 @@ namespace Play
             return this;
         }
 
-        public static T Find<T>(string name) where T : Component =>
-            Resources.FindObjectsOfTypeAll<T>().Where(c => c.name == name).OrderBy(c => c.gameObject.activeInHierarchy ? 0 : 1).FirstOrDefault();
+        /// <summary>The object of that name, a shown one first; NAME#N is the N-th of that name
+        /// (counted from 0), for clones such as the palette's toggles.</summary>
+        public static T Find<T>(string name) where T : Component
+        {
+            int index = 0, hash = name.LastIndexOf('#');
+            if (hash > 0 && int.TryParse(name.Substring(hash + 1), out index)) name = name.Substring(0, hash);
+            return Resources.FindObjectsOfTypeAll<T>().Where(c => c.name == name)
+                .OrderBy(c => c.gameObject.activeInHierarchy ? 0 : 1).ElementAtOrDefault(index);
+        }
 
         public static bool Shown(string name) => Find<Transform>(name)?.gameObject.activeInHierarchy == true;
 
