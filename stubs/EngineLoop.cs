@@ -45,7 +45,8 @@ namespace UnityEngine
         internal static HashSet<MonoBehaviour> ActiveBehaviours(GameObject go) =>
             new HashSet<MonoBehaviour>(go.Tree(true).SelectMany(g => g.Components).OfType<MonoBehaviour>().Where(b => b._onEnabled));
 
-        /// <summary>Sends Awake and OnEnable to what became active, OnDisable to what stopped.</summary>
+        /// <summary>Sends Awake and OnEnable to what became active, OnDisable to what stopped;
+        /// coroutines stop with their object, not with a disabled behaviour.</summary>
         internal static void Refresh(GameObject root, HashSet<MonoBehaviour> before)
         {
             if (_loading > 0 || root._destroyed) return;
@@ -53,7 +54,7 @@ namespace UnityEngine
                 foreach (var b in before.Where(b => !b._destroyed && !(b.gameObject.activeInHierarchy && b._enabled)))
                 {
                     b._onEnabled = false;
-                    StopCoroutines(b);
+                    if (!b.gameObject.activeInHierarchy) StopCoroutines(b);
                     Send(b, "OnDisable");
                 }
             foreach (var go in root.Tree(false).ToList())
@@ -162,7 +163,7 @@ namespace UnityEngine
         {
             foreach (var c in _coroutines.ToList())
                 if (!c.Done && c.ResumeFrame <= FrameCount && Time.time >= c.ResumeTime
-                    && (c.WaitFor == null || c.WaitFor.Done) && c.Owner.isActiveAndEnabled)
+                    && (c.WaitFor == null || c.WaitFor.Done) && c.Owner.gameObject.activeInHierarchy)
                     Step(c);
             _coroutines.RemoveAll(c => c.Done);
         }

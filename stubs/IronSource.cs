@@ -80,7 +80,11 @@ public class IronSource
         _interstitialReady = true;
     }
 
-    public bool isInterstitialReady() => _interstitialReady;
+    public bool isInterstitialReady()
+    {
+        Log("isInterstitialReady " + _interstitialReady);
+        return _interstitialReady;
+    }
 
     public void showInterstitial()
     {
@@ -96,12 +100,17 @@ public class IronSource
         IronSourceEvents.InterstitialClosed();
     }
 
-    public bool isRewardedVideoAvailable() => _units.Contains(IronSourceAdUnits.REWARDED_VIDEO);
+    public bool isRewardedVideoAvailable()
+    {
+        bool available = _units.Contains(IronSourceAdUnits.REWARDED_VIDEO);
+        Log("isRewardedVideoAvailable " + available);
+        return available;
+    }
 
     public void showRewardedVideo()
     {
         Log("showRewardedVideo");
-        if (!isRewardedVideoAvailable())
+        if (!_units.Contains(IronSourceAdUnits.REWARDED_VIDEO))
         {
             IronSourceEvents.RewardedShowFailed(new IronSourceError("no rewarded video"));
             return;
