@@ -118,7 +118,7 @@ public class GameManager : SingletonMonobeh<GameManager>
     public void SpawnCoin()
     {
         // At most one coin a part, placed by the sphere drawer on the capsule so it turns with it.
-        if (_currentCoin == null && _currentPart != null && _currentPart.CanSpawnCoin())
+        if (_currentCoin == null && _currentPart.CanSpawnCoin())
         {
             Transform capsule = SingletonMonobeh<GameLevelObject>.Instance.CurrentCapsule.transform;
             _currentCoin = Instantiate(_coinToSpawn, SingletonMonobeh<SphereDrawer>.Instance.GetNextRandomPosition(capsule), Quaternion.identity, capsule);

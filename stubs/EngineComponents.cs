@@ -73,7 +73,6 @@ namespace UnityEngine
     {
         [SerializeField] private float[] _weights = new float[8];
         public void SetBlendShapeWeight(int index, float value) => _weights[index] = value;
-        public float GetBlendShapeWeight(int index) => _weights[index];
     }
 
     public class AnimationClip : Object

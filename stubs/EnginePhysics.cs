@@ -30,7 +30,6 @@ namespace UnityEngine
     public class Rigidbody : Component
     {
         public bool isKinematic { get; set; }
-        public bool useGravity { get; set; }
     }
 
     public abstract class Collider : Component
@@ -191,8 +190,6 @@ namespace UnityEngine
     public class Camera : Behaviour
     {
         [SerializeField] private float _fieldOfView = 60f;
-        public float fieldOfView { get => _fieldOfView; set => _fieldOfView = value; }
-
         public static Camera main => Resources.FindObjectsOfTypeAll<Camera>()
             .FirstOrDefault(c => c.enabled && c.gameObject.activeInHierarchy && c.tag == "MainCamera");
 

@@ -16,7 +16,6 @@ namespace UnityEngine.Events
     {
         [NonSerialized] private List<UnityAction> _listeners = new List<UnityAction>();
         public void AddListener(UnityAction call) => _listeners.Add(call);
-        public void RemoveListener(UnityAction call) => _listeners.Remove(call);
         public void RemoveAllListeners() => _listeners.Clear();
         public void Invoke() { foreach (var l in _listeners.ToList()) l(); }
     }
@@ -26,7 +25,6 @@ namespace UnityEngine.Events
     {
         [NonSerialized] private List<UnityAction<T0>> _listeners = new List<UnityAction<T0>>();
         public void AddListener(UnityAction<T0> call) => _listeners.Add(call);
-        public void RemoveListener(UnityAction<T0> call) => _listeners.Remove(call);
         public void RemoveAllListeners() => _listeners.Clear();
         public void Invoke(T0 arg) { foreach (var l in _listeners.ToList()) l(arg); }
     }
@@ -102,7 +100,6 @@ namespace UnityEngine.UI
         [SerializeField] private SliderEvent _onValueChanged = new SliderEvent();
         [SerializeField] private float _value, _minValue, _maxValue = 1f;
         public SliderEvent onValueChanged => _onValueChanged;
-        public float minValue { get => _minValue; set => _minValue = value; }
         public float maxValue { get => _maxValue; set => _maxValue = value; }
 
         public float value

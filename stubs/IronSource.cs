@@ -17,11 +17,7 @@ public class IronSourceBannerSize
 
 public enum IronSourceBannerPosition { TOP, BOTTOM }
 
-public class IronSourceError
-{
-    public string Description { get; }
-    public IronSourceError(string description) { Description = description; }
-}
+public class IronSourceError { }
 
 public class IronSourcePlacement { }
 
@@ -91,7 +87,7 @@ public class IronSource
         Log("showInterstitial");
         if (!_interstitialReady)
         {
-            IronSourceEvents.InterstitialShowFailed(new IronSourceError("no interstitial ready"));
+            IronSourceEvents.InterstitialShowFailed(new IronSourceError());
             return;
         }
         _interstitialReady = false;
@@ -112,7 +108,7 @@ public class IronSource
         Log("showRewardedVideo");
         if (!_units.Contains(IronSourceAdUnits.REWARDED_VIDEO))
         {
-            IronSourceEvents.RewardedShowFailed(new IronSourceError("no rewarded video"));
+            IronSourceEvents.RewardedShowFailed(new IronSourceError());
             return;
         }
         IronSourceEvents.RewardedOpened();
