@@ -35,8 +35,8 @@ namespace UnityEngine
 
         /// <summary>While loading, objects get no messages; EndLoad then wakes every active one,
         /// as a scene load does.</summary>
-        public static void BeginLoad() => _loading++;
-        public static void EndLoad()
+        internal static void BeginLoad() => _loading++;
+        internal static void EndLoad()
         {
             if (--_loading > 0) return;
             foreach (var go in Objects.ToList()) if (go.transform.parent is null && !go._destroyed) Refresh(go, null);
