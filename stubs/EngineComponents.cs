@@ -112,9 +112,7 @@ namespace UnityEngine
     public class ParticleSystem : Component
     {
         [SerializeField] private Color _startColor = Color.white;
-        [NonSerialized] private int _plays;
-        public bool isPlaying => _plays > 0;
-        public void Play() => _plays++;
+        public void Play() { }
         public MainModule main => new MainModule(this);
 
         public struct MainModule

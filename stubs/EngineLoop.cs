@@ -22,7 +22,7 @@ namespace UnityEngine
         private static int _loading;
         private static string _pendingScene;
         internal static string SceneName = "";
-        public static int FrameCount { get; private set; }
+        internal static int FrameCount { get; private set; }
 
         /// <summary>Drops every object and restarts time, for a fresh run in the same process.</summary>
         public static void Reset()
