@@ -138,6 +138,7 @@ public class BonusLevel : MonoBehaviour
     {
         _button.onClick.AddListener(OnClick);
         GameManager.Instance.OnProjectileAchieve += OnProjectileResult;
+        GameManager.Instance.OnPartChanged += info => { if (info.show) Deactivate(); else TotalClear(); };
     }
 
     private void OnDestroy()

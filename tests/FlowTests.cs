@@ -123,9 +123,10 @@ public class FlowTests
     }
 
     [Fact]
-    public void ThreeHitsFillTheBonusMeterWhoseButtonBurstsCoins()
+    public void ThreeHitsFillTheBonusMeterWhoseButtonBurstsCoinsAgainOnALaterPart()
     {
         using var run = new Run(prefsJson: string.Format(StartTests.AtLevel, 1));
+        Assert.False(Host.Shown("BonusBackground"));
         run.Do("tap TapToPlayButton", "wait 1.5", "tap BonusButton");
         var capsule = GameLevelObject.Instance.CurrentCapsule.transform;
         int before = capsule.GetComponentsInChildren<Coin>().Length;
@@ -139,6 +140,17 @@ public class FlowTests
 
         run.Do("tap BonusButton");
         Assert.True(capsule.GetComponentsInChildren<Coin>().Length >= 9);
+        Assert.True(Host.Shown("BonusBackground"));
+
+        // The next part ends the burst; two hits there and one on the third part fill it again.
+        run.Do("tap TapToNextButton", "wait 1.5");
+        Assert.Equal(0f, Host.Find<Slider>("BonusSlider").value);
+        Assert.False(Host.Shown("BonusBackground"));
+        run.Do("pull 0.5", "wait 1", "pull 0.3", "wait 2.5", "tap TapToNextButton", "wait 1.5", "pull 0.5", "wait 1");
+        Assert.StartsWith("state MiniLevel level 2 part 3/3", run.State);
+        Assert.Equal(1f, Host.Find<Slider>("BonusSlider").value);
+        run.Do("tap BonusButton");
+        Assert.True(GameLevelObject.Instance.CurrentCapsule.GetComponentsInChildren<Coin>().Length >= 9);
         Assert.True(Host.Shown("BonusBackground"));
     }
 }

@@ -307,8 +307,10 @@ namespace Play
 
             // Bonus meter.
             var bonusButton = MakeButton("BonusButton", _canvas);
+            var bonusBackground = Ui("BonusBackground");
+            bonusBackground.gameObject.SetActive(false);
             var bonus = Ui("BonusMeter").gameObject.AddComponent<BonusLevel>().Set("_coinToSpawn", coin)
-                .Set("_slider", Ui("BonusSlider").gameObject.AddComponent<Slider>()).Set("_button", bonusButton).Set("_bg", Ui("BonusBackground"));
+                .Set("_slider", Ui("BonusSlider").gameObject.AddComponent<Slider>()).Set("_button", bonusButton).Set("_bg", bonusBackground);
 
             // Level select, and the debug buttons the scene wires.
             var selectButton = MakeButton("LevelSelectButton", _prefabs);
