@@ -26,15 +26,14 @@ public class LevelsLib : ScriptableObject
                     tt++;
                 }
             }
-            // This loop indexes _sets starting at the tutorial count, so with 2 tutorial sets,
-            // _sets[0] and _sets[1] get no entries.
-            for (int i = _tutorialSets.Length; i < _sets.Length; i++)
+            // Each set is keyed by its level index: the tutorial count plus its place in _sets.
+            for (int i = 0; i < _sets.Length; i++)
             {
                 LevelSet set = _sets[i];
 
                 for (int j = 0; j < set.PartsCount; j++)
                 {
-                    _absoluteLevels.Add(AbsoluteLevelCode(i, j), tt);
+                    _absoluteLevels.Add(AbsoluteLevelCode(_tutorialSets.Length + i, j), tt);
                     tt++;
                 }
             }
@@ -82,8 +81,8 @@ public class LevelsLib : ScriptableObject
         {
             _absoluteLevels.TryGetValue(AbsoluteLevelCode(level, miniLevel - 1), out result);
         }
-        int globalMiniLevel = level / _sets.Length;
-        level %= _sets.Length;
+        int globalMiniLevel = level < _tutorialSets.Length ? 0 : (level - _tutorialSets.Length) / _sets.Length;
+        level -= globalMiniLevel * _sets.Length;
         if (!_absoluteLevels.TryGetValue(AbsoluteLevelCode(level, miniLevel), out result))
         {
             _absoluteLevels.TryGetValue(AbsoluteLevelCode(level, miniLevel - 1), out result);

@@ -69,6 +69,21 @@ public class RulesTests
     }
 
     [Fact]
+    public void AbsoluteLevelNumbersEveryPartInOrderAndAddsACyclePerWrap()
+    {
+        LevelSet Set(int parts) => ScriptableObject.CreateInstance<LevelSet>().Set("_objectsToColorize", new List<LevelPartObject>(new LevelPartObject[parts]));
+        var lib = ScriptableObject.CreateInstance<LevelsLib>()
+            .Set("_tutorialSets", new[] { Set(2) })
+            .Set("_sets", new[] { Set(3), Set(2) });
+
+        Assert.Equal(new[] { 1, 2 }, new[] { lib.AbsoluteLevel(0, 0), lib.AbsoluteLevel(0, 1) });
+        Assert.Equal(new[] { 3, 4, 5, 5 }, Enumerable.Range(0, 4).Select(part => lib.AbsoluteLevel(1, part)));
+        Assert.Equal(6, lib.AbsoluteLevel(2, 0));
+        Assert.Equal(7 + 3, lib.AbsoluteLevel(3, 0));
+        Assert.Equal(7 + 6, lib.AbsoluteLevel(4, 0));
+    }
+
+    [Fact]
     public void ScanPrefersSidesThenUncolouredThenNearer()
     {
         Engine.Reset();
