@@ -6,6 +6,7 @@ public class OrbitsController : MonoBehaviour
 {
     [SerializeField] private WallBlockOrbit _bigOrbit;
     [SerializeField] private WallBlockOrbit _smallOrbit;
+    private bool _bigOrbitSet, _smallOrbitSet;
 
     public void StopRotateCurrent()
     {
@@ -22,12 +23,12 @@ public class OrbitsController : MonoBehaviour
 
     public void ContinueRotate()
     {
-        if (_bigOrbit != null)
+        if (_bigOrbit != null && _bigOrbitSet)
         {
             _bigOrbit.ContinueRotate();
         }
 
-        if (_smallOrbit != null)
+        if (_smallOrbit != null && _smallOrbitSet)
         {
             _smallOrbit.ContinueRotate();
         }
@@ -51,6 +52,9 @@ public class OrbitsController : MonoBehaviour
     /// </summary>
     public void SetScenario(ScenarioInfo info)
     {
+        // Only the orbits that get an OrbitScenario have a rotation sequence to continue.
+        _bigOrbitSet = info?.BigOrbitScenario != null;
+        _smallOrbitSet = info?.SmallOrbitScenario != null;
         if (info == null)
         {
             _bigOrbit.Init(null);

@@ -56,12 +56,16 @@ public class LoseTests
     [Fact]
     public void BuyoutTakesThePriceDoubledWithinAPartAndGoesOn()
     {
+        // A seed that picks scenario 1-1, whose small orbit has no walls and no sequence.
+        Random.InitState(3);
         using var run = StartWithWalls();
+        Assert.Equal("1-1", run.Events("Mini_Level_Start").Single().Params["scenario"]);
         run.HitAWall().Do("wait 1.5");
         int coins = GameManager.Instance.CoinsCollected;
 
         run.Do("tap BuyoutButton", "wait 1.2");
         Assert.Equal(coins - 10, GameManager.Instance.CoinsCollected);
+        Assert.DoesNotContain("Error", run.Log);
         Assert.DoesNotContain("LosePanel", run.Do("wait 0.5").State);
         Assert.Contains(" part 1/2 sides 1/2 ", run.State);
         Assert.Equal(10, run.Events("Out_Of_Paint_Action").Single().Params["coins_cost"]);
