@@ -52,7 +52,13 @@ namespace Play
             var words = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
             if (words.Length == 0) return true;
             try { return Run(words[0], words.Skip(1).ToArray()); }
-            catch (Exception e) when (!(e is FormatException || e is IndexOutOfRangeException))
+            catch (Exception e) when (e is FormatException || e is IndexOutOfRangeException)
+            {
+                // A missing or unreadable number is answered as an unknown command is.
+                Console.WriteLine(Help);
+                return true;
+            }
+            catch (Exception e)
             {
                 // The engine logs an exception of an input handler and goes on.
                 Debug.LogError(e);
@@ -78,6 +84,8 @@ namespace Play
                     else Console.WriteLine("no slider " + words[0]);
                     Engine.Frame(FrameTime);
                     break;
+                // The spring's handle takes the touch, and it is hidden until a level starts.
+                case "pull" or "hold" when !Shown("Handle"): Console.WriteLine("the spring is not shown"); break;
                 case "pull": Pull(Number(arg)); break;
                 case "hold": Hold(Number(arg)); break;
                 case "wait": Engine.Run(Number(arg), FrameTime); break;
