@@ -50,6 +50,11 @@ public class IronSourceInterstitialManager : SingletonMonobeh<IronSourceIntersti
         IronSourceEvents.onInterstitialAdClosedEvent += InterstitialAdClosedEvent;
     }
 
+    void OnDestroy()
+    {
+        IronSourceEvents.onInterstitialAdClosedEvent -= InterstitialAdClosedEvent;
+    }
+
     void InterstitialAdLoadFailedEvent(IronSourceError error)
     {
     }

@@ -42,13 +42,17 @@ public class IronSourceRewarded : SingletonMonobeh<IronSourceRewarded>
     /// Seconds to wait after a failed interstitial load before requesting again.
     /// </summary>
     private int _timeToReinit = 3;
+    /// <summary>
+    /// Set while an interstitial shown by ShowRewarded is open; other interstitials share its events.
+    /// </summary>
+    private bool _continueRequested;
     void Update()
     {
         // Retries a failed load once the wait has passed and a network is reachable. The flag is
         // cleared first, so each failure leads to only one new request.
         if (_interstitialStatus.failed)
         {
-            if((DateTime.Now -  _interstitialStatus.time).Seconds > _timeToReinit && Application.internetReachability != NetworkReachability.NotReachable)
+            if((DateTime.Now -  _interstitialStatus.time).TotalSeconds > _timeToReinit && Application.internetReachability != NetworkReachability.NotReachable)
             {
                 _interstitialStatus.failed = false;
                 IronSource.Agent.loadInterstitial();
@@ -70,17 +74,22 @@ public class IronSourceRewarded : SingletonMonobeh<IronSourceRewarded>
 
     void InterstitialAdClosedEvent()
     {
-        // In interstitial mode, closing the ad counts as the reward. The next ad is requested
-        // before the continue is granted.
+        // In interstitial mode, closing an ad shown for a continue counts as the reward. The next
+        // ad is requested before the continue is granted.
         Time.timeScale = 1f;
         IronSource.Agent.loadInterstitial();
-        SingletonMonobeh<GameManager>.Instance.OnContinueSuccess();
+        if (_continueRequested)
+        {
+            _continueRequested = false;
+            SingletonMonobeh<GameManager>.Instance.OnContinueSuccess();
+        }
     }
 
     void InterstitialAdShowFailedEvent(IronSourceError error)
     {
         // Game time is restored and a new ad is requested, but no continue is granted.
         Time.timeScale = 1f;
+        _continueRequested = false;
         IronSource.Agent.loadInterstitial();
         
     }
@@ -136,6 +145,7 @@ public class IronSourceRewarded : SingletonMonobeh<IronSourceRewarded>
         }
         else
         {
+            _continueRequested = true;
             IronSource.Agent.showInterstitial();
         }
     }

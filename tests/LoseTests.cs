@@ -115,10 +115,15 @@ public class LoseTests
     public void ContinueByInterstitialInInterstitialMode()
     {
         using var run = StartWithWalls(new Options { InterstitialRewarded = true });
-        run.HitAWall().Do("wait 1.5", "tap ContinueButton", "wait 1");
+        // Past the cooldown, the lose window's own interstitial shows first; closing it is no continue.
+        run.Do("wait 30").HitAWall().Do("wait 1.5");
+        Assert.Equal(1, IronSource.Agent.InterstitialsShown);
+        Assert.Contains("LosePanel", run.State);
+        Assert.Empty(run.Events("Out_Of_Paint_Action"));
+        run.Do("tap ContinueButton", "wait 1");
 
         Assert.Equal("WatchAds", run.Events("Out_Of_Paint_Action").Single().Params["out_of_paint_action"]);
-        Assert.Equal(1, IronSource.Agent.InterstitialsShown);
+        Assert.Equal(2, IronSource.Agent.InterstitialsShown);
         Assert.Contains(" part 1/2 sides 1/2 ", run.State);
     }
 }

@@ -128,8 +128,10 @@ public class SettingsTests
         run.Do("tap Add50Levels");
         Assert.StartsWith("state PreLevel level 51", run.State);
 
+        int logged = run.Log.Length;
         run.Do("tap ClearProgress", "wait 0.1");
         Assert.StartsWith("state PreLevel level 1 ", run.State);
+        Assert.Single(run.Log.Substring(logged).Split('\n'), line => line == "BannerAdLoadedEvent");
         Assert.Equal(11111111, GameManager.Instance.CoinsCollected);
         Assert.Contains("TapToPlay", run.State);
     }
