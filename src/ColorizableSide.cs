@@ -115,8 +115,7 @@ public class ColorizableSide : MonoBehaviour, IComparable
     }
 
     /// <summary>
-    /// Orders sides by descending center x; it never returns 0, so equal x values come out in no
-    /// fixed order.
+    /// Orders sides by descending center x; equal x values compare as 0.
     /// </summary>
     public int CompareTo(object obj) {
         ColorizableSide colorizable = obj as ColorizableSide;
@@ -124,18 +123,17 @@ public class ColorizableSide : MonoBehaviour, IComparable
             return 1;
         if (Center.x > colorizable.Center.x)
             return -1;
-        return 1;
+        return Center.x < colorizable.Center.x ? 1 : 0;
     }
 
     private Vector3 Center { get { return Bounds.center; } }
 
     /// <summary>
-    /// A new Bounds starts at the origin, so the box always includes (0,0,0) as well as the
-    /// renderer centers.
+    /// The box around the renderer centers, started at the first one.
     /// </summary>
     public Bounds Bounds {
         get {
-            Bounds bounds = new Bounds();
+            Bounds bounds = _renderers.Length > 0 ? new Bounds(_renderers[0].bounds.center, Vector3.zero) : new Bounds();
             foreach (Renderer renderer in _renderers)
             {
                 bounds.Encapsulate(renderer.bounds.center);

@@ -104,4 +104,22 @@ public class RulesTests
         Assert.Equal(new[] { 2, 3, 1, 0 }, infos.Select(i => i.iteration));
         Engine.Reset();
     }
+
+    [Fact]
+    public void SidesColouredInOneStepStartFromTheRightmostCenterOfTheirRenderers()
+    {
+        Engine.Reset();
+        ColorizableSide Side(params float[] xs) =>
+            new GameObject("side").AddComponent<ColorizableSide>().Set("_renderers",
+                xs.Select(x => (Renderer)new GameObject("r") { transform = { position = new Vector3(x, 0, 0) } }.AddComponent<MeshRenderer>()).ToArray());
+        var wide = Side(5, 6);
+        var single = Side(5.8f);
+        var sides = new List<ColorizableSide> { wide, single };
+        sides.Sort();
+
+        Assert.Equal(new[] { single, wide }, sides);
+        Assert.Equal(0, wide.CompareTo(wide));
+        Assert.Equal(0, single.CompareTo(Side(5.8f)));
+        Engine.Reset();
+    }
 }
