@@ -7,6 +7,7 @@ public class LevelsLib : ScriptableObject
     /// Maps a packed (set, part) code to a sequential level number starting at 1.
     /// </summary>
     Dictionary<int, int> _absoluteLevels;
+    private int _tutorialPartsCount;
     [SerializeField] private LevelSet[] _tutorialSets;
     [SerializeField] private LevelSet[] _sets;
 
@@ -26,6 +27,7 @@ public class LevelsLib : ScriptableObject
                     tt++;
                 }
             }
+            _tutorialPartsCount = tt - 1;
             // Each set is keyed by its level index: the tutorial count plus its place in _sets.
             for (int i = 0; i < _sets.Length; i++)
             {
@@ -70,8 +72,8 @@ public class LevelsLib : ScriptableObject
     }
 
     /// <summary>
-    /// If the part is not found, falls back to the previous part. The result adds one full cycle of
-    /// numbered levels per wrap over _sets.
+    /// If the part is not found, falls back to the previous part. The result adds one cycle of the
+    /// numbered parts of _sets per wrap over _sets.
     /// </summary>
     public int AbsoluteLevel(int level, int miniLevel)
     {
@@ -87,7 +89,7 @@ public class LevelsLib : ScriptableObject
         {
             _absoluteLevels.TryGetValue(AbsoluteLevelCode(level, miniLevel - 1), out result);
         }
-        result = result + _absoluteLevels.Count * globalMiniLevel;
+        result = result + (_absoluteLevels.Count - _tutorialPartsCount) * globalMiniLevel;
         
         return result;
     }

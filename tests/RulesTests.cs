@@ -79,8 +79,8 @@ public class RulesTests
         Assert.Equal(new[] { 1, 2 }, new[] { lib.AbsoluteLevel(0, 0), lib.AbsoluteLevel(0, 1) });
         Assert.Equal(new[] { 3, 4, 5, 5 }, Enumerable.Range(0, 4).Select(part => lib.AbsoluteLevel(1, part)));
         Assert.Equal(6, lib.AbsoluteLevel(2, 0));
-        Assert.Equal(7 + 3, lib.AbsoluteLevel(3, 0));
-        Assert.Equal(7 + 6, lib.AbsoluteLevel(4, 0));
+        Assert.Equal(8, lib.AbsoluteLevel(3, 0));
+        Assert.Equal(5 + 6, lib.AbsoluteLevel(4, 0));
     }
 
     [Fact]
