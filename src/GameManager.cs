@@ -690,12 +690,14 @@ public class GameManager : SingletonMonobeh<GameManager>
             }
             else
             {
-                // With no shots left, a finite level loses; an infinite one spawns anyway.
+                // With no shots left, a finite level loses once the last shot has had its flight to
+                // finish the part; an infinite one spawns anyway.
                 if (!TryGetInc() && !CheckWin())
                 {
                     if (!_levelSet.InfinityInc)
                     {
-                        OnFinishGameLose();
+                        if (Time.time > _lastUseTime + _config.game_settings.fly_time + SpawnTime)
+                            OnFinishGameLose();
                         return;
                     }
                 }
