@@ -73,8 +73,8 @@ public class AimStaticContainer : MonoBehaviour
     {
         StopAllCoroutines();
         // StartCoroutine fails on an inactive object, so the return slide is skipped when this
-        // object is off.
-        if (gameObject.activeSelf)
+        // object or a parent is off.
+        if (gameObject.activeInHierarchy)
             StartCoroutine(MoveNext(_time, _aimRoot, _onHitPosition, _scalableContainer, null, null));
     }
 
@@ -96,11 +96,11 @@ public class AimStaticContainer : MonoBehaviour
             if (curve != null)
                 way = curve.Evaluate(way);
 
-            // The loop exits before way reaches 1, so the last frame may stop just short of the
-            // end point.
             tr.position = Vector3.Lerp(start.position, end.position, way);
             yield return null;
         }
+        // The loop exits before way reaches 1, so the end point is set here.
+        tr.position = end.position;
         if (callback != null) callback();
     }
 }

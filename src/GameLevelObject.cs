@@ -88,7 +88,7 @@ public class GameLevelObject : SingletonMonobeh<GameLevelObject>
     private IEnumerator Move(Transform tr, Vector3 from, Vector3 to, float time, AnimationCurve curve, bool needDestroy = false)
     {
         float startTime = Time.time;
-        while (Time.time <= startTime + time)
+        while (true)
         {
             float way = (Time.time - startTime) / time;
             if (way >= 1)

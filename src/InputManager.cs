@@ -59,8 +59,8 @@ public class InputManager : SingletonMonobeh<InputManager>, IBeginDragHandler, I
 
     /// <summary>
     /// A SphereCast of radius 0.41 against the prediction layer only. A hit counts only when it
-    /// lands on a colorizable side of the current part; a miss still records the aimed point with
-    /// no side, so the list is never left empty.
+    /// lands on a colorizable side of the current part; a miss or another hit still records the
+    /// aimed point with no side, so the list is never left empty.
     /// </summary>
     private void RaycastAndAdd(int iteration, Vector3 from, Vector3 to, List<ScanInfo> scanInfos)
     {
@@ -78,6 +78,10 @@ public class InputManager : SingletonMonobeh<InputManager>, IBeginDragHandler, I
                 // X is flattened to 0 so every candidate lies in the same vertical plane.
                 hitPos.x = 0f;
                 scanInfos.Add(new ScanInfo(iteration, hitPos, colorizableSide));
+            }
+            else
+            {
+                scanInfos.Add(new ScanInfo(iteration, to, null));
             }
         }
         else

@@ -62,11 +62,11 @@ public class ObjectTranslator : MonoBehaviour
         // The callback is extended so the object is deactivated when the slide completes.
         action += () => { tr.gameObject.SetActive(false); };
 
-        // Instant hide moves the object to the hidden point and returns without running the
-        // callback, so the object stays active.
+        // Instant hide moves the object to the hidden point and runs the callback at once.
         if (instant)
         {
             tr.position = _hided.position;
+            action();
             return;
         }
 

@@ -13,10 +13,11 @@ public class OnToggleChanged : MonoBehaviour
     {
         // Defaults to 1 (on) when no value was saved yet.
         var greenv = PlayerPrefs.GetInt("Green", 1);
-        // The listener is added before setting isOn so the saved value also updates the renderer
-        // on start.
+        // The listener is added before setting isOn, and the renderer is set as well, since an
+        // unchanged isOn raises no event.
         _toggle.onValueChanged.AddListener(OnToggled);
         _toggle.isOn = Convert.ToBoolean(greenv);
+        _renderer.enabled = _toggle.isOn;
     }
 
     private void OnToggled(bool val)

@@ -12,12 +12,12 @@ public class RotationTranslator : MonoBehaviour
     private float _backDegree = 180;
 
     /// <summary>
-    /// Turns by the difference to 360, so from 180 it rotates +180 to face front.
+    /// Turns by the difference to 360, so from 180 it rotates +180 to face front; from 0 it stays.
     /// </summary>
     public void TurnFront()
     {
         var currentDegree = transform.rotation.eulerAngles.y;
-        var toTurn = _frontDegree - currentDegree;
+        var toTurn = (_frontDegree - currentDegree) % 360;
         StopAllCoroutines();
         StartCoroutine(RotateTo(toTurn));
     }

@@ -38,8 +38,8 @@ public class SphereDrawer : SingletonMonobeh<SphereDrawer>
     }
     
     /// <summary>
-    /// Picks a whole-degree angle and redraws until Mathf.DeltaAngle from the previous pick is at
-    /// least 40, then stores it as the new previous angle.
+    /// Picks a whole-degree angle and redraws until it is at least 40 degrees from the previous pick
+    /// on either side, then stores it as the new previous angle.
     /// </summary>
     private float GetRandomNextAngle()
     {
@@ -49,9 +49,7 @@ public class SphereDrawer : SingletonMonobeh<SphereDrawer>
         {
             minAngle = 40;
         }
-        // DeltaAngle is signed, so only angles up to 40 degrees on the negative side of the
-        // previous one are rejected.
-        while (Mathf.DeltaAngle(angle, _prevAngle) < minAngle)
+        while (Mathf.Abs(Mathf.DeltaAngle(angle, _prevAngle)) < minAngle)
             angle = _random.Next(360);
         _prevAngle = angle;
         return angle;

@@ -9,6 +9,6 @@ public class WallsData : ScriptableObject
 
     public WallBlock GetWallPrefabBySize(BlockWallType type)
     {
-        return _blocks[(byte) type];
+        return (byte) type < _blocks.Length ? _blocks[(byte) type] : null;
     }
 }

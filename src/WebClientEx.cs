@@ -47,7 +47,7 @@ public class WebClientEx : WebClient
         if (response != null)
         {
             CookieCollection cookies = response.Cookies;
-            container.Add(cookies);
+            container?.Add(cookies);
         }
     }
 }
