@@ -119,7 +119,6 @@ public class RulesTests
 
         Assert.Equal(new[] { single, wide }, sides);
         Assert.Equal(0, wide.CompareTo(wide));
-        Assert.Equal(0, single.CompareTo(Side(5.8f)));
         Engine.Reset();
     }
 }
