@@ -612,17 +612,17 @@ public class GameManager : SingletonMonobeh<GameManager>
     [SerializeField] private Transform _positionToInstantiateProjectile;
 
 
-    private UnityEngine.Camera _сamera;
+    private UnityEngine.Camera _camera;
 
     public UnityEngine.Camera Camera
     {
         get
         {
-            if (_сamera == null)
+            if (_camera == null)
             {
-                _сamera = UnityEngine.Camera.main;
+                _camera = UnityEngine.Camera.main;
             }
-            return _сamera;
+            return _camera;
         }
     }
 

@@ -206,18 +206,18 @@ public class InputManager : SingletonMonobeh<InputManager>, IBeginDragHandler, I
     public Vector2 TopPosOnScreen => Camera.WorldToScreenPoint(_springConfiguration.SpringStartPosition);
     public Vector2 BotPosOnScreen => Camera.WorldToScreenPoint(_springConfiguration.SpringEndPosition);
 
-    Camera _сamera;
+    Camera _camera;
     [SerializeField] private SkinnedMeshRenderer _renderer;
     [SerializeField] private AnimationCurve _animationCurve;
     private Camera Camera
     {
         get
         {
-            if (_сamera == null)
+            if (_camera == null)
             {
-                _сamera = Camera.main;
+                _camera = Camera.main;
             }
-            return _сamera;
+            return _camera;
         }
     }
 
