@@ -26,7 +26,7 @@ public class InputManager : SingletonMonobeh<InputManager>, IBeginDragHandler, I
     /// hit. The ordering comes from ScanInfo's comparison; an empty scan list would throw here, but
     /// ScanOnLine always adds at least the mid-point ray.
     /// </summary>
-    private Vector3 ChoseBestThrowPoint(float way)
+    private Vector3 ChooseBestThrowPoint(float way)
     {
         Scan(way, _scanInfos);
         _scanInfos.Sort();
@@ -39,22 +39,17 @@ public class InputManager : SingletonMonobeh<InputManager>, IBeginDragHandler, I
     /// </summary>
     private void Scan(float way, List<ScanInfo> scanInfos)
     {
-        Vector3 correctionVector = _springConfiguration.TopPosition;
-        Vector3 correctionVector2 = _springConfiguration.BotPosition;
+        Vector3 direction = (_springConfiguration.TopPosition - _springConfiguration.BotPosition).normalized;
 
-        Vector3 angle = correctionVector - correctionVector2;
-
-        angle = angle.normalized;
-
-        float hh = ScanHeight * 0.5f;
+        float halfHeight = ScanHeight * 0.5f;
 
         Vector3 pos = GetPosition(way);
         Vector3 cameraPos = Camera.transform.position;
 
-        Vector3 self = pos + angle * hh;
-        Vector3 other = pos - angle * hh;
+        Vector3 topPoint = pos + direction * halfHeight;
+        Vector3 botPoint = pos - direction * halfHeight;
 
-        ScanOnLine(cameraPos, pos, self, other, scanInfos, Steps);
+        ScanOnLine(cameraPos, pos, topPoint, botPoint, scanInfos, Steps);
     }
 
     /// <summary>
@@ -197,7 +192,7 @@ public class InputManager : SingletonMonobeh<InputManager>, IBeginDragHandler, I
                 // from there rather than from the pulled-back sphere.
                 projectile.transform.position = _minRange.position;
             }
-            SingletonMonobeh<GameManager>.Instance.ThrowWithPower(ChoseBestThrowPoint(_lastThrowStrength));
+            SingletonMonobeh<GameManager>.Instance.ThrowWithPower(ChooseBestThrowPoint(_lastThrowStrength));
         }
 
         StartInertiaAnimation();
@@ -229,8 +224,8 @@ public class InputManager : SingletonMonobeh<InputManager>, IBeginDragHandler, I
     {
         get
         {
-            float diap = _minRange.localPosition.z - _maxRange.localPosition.z;
-            return (_minRange.localPosition.z - _draggable.localPosition.z) / diap;
+            float range = _minRange.localPosition.z - _maxRange.localPosition.z;
+            return (_minRange.localPosition.z - _draggable.localPosition.z) / range;
         }
     }
 
@@ -290,16 +285,14 @@ public class InputManager : SingletonMonobeh<InputManager>, IBeginDragHandler, I
     public const int TRAJECTORY_STEPS = 15;
     private Vector3[] _vectors = new Vector3[TRAJECTORY_STEPS];
     /// <summary>
-    /// Fills the shared 15-point buffer, so callers get the same array each frame. stuff1 is the
+    /// Fills the shared 15-point buffer, so callers get the same array each frame. phase is the
     /// fractional part of time*1.5, which slides the points along the path every 2/3 s.
     /// </summary>
     public Vector3[] GetTrajectory(out Vector3 endPoint)
     {
-        float step;
-
-        float stuff1 = Time.time * 1.5f;
-        stuff1 = stuff1 - (int)stuff1;
-        step = 1f / TRAJECTORY_STEPS;
+        float phase = Time.time * 1.5f;
+        phase -= (int)phase;
+        float step = 1f / TRAJECTORY_STEPS;
 
         Vector3 startPoint = _sphere.position;
         float way = Way;
@@ -307,27 +300,26 @@ public class InputManager : SingletonMonobeh<InputManager>, IBeginDragHandler, I
         // scan.
         endPoint = GetPosition(1 - way);
 
-        AnimationCurve curveX = SingletonMonobeh<GameManager>.Instance.CurveY;
-        AnimationCurve curveY = SingletonMonobeh<GameManager>.Instance.CurveSpeedFade;
+        AnimationCurve curveY = SingletonMonobeh<GameManager>.Instance.CurveY;
+        AnimationCurve curveSpeedFade = SingletonMonobeh<GameManager>.Instance.CurveSpeedFade;
 
         for (int i = 0; i < TRAJECTORY_STEPS; i++)
         {
-            float wayInPercent = i * step + step * stuff1;
-            _vectors[i] = GetPointBetween(startPoint, endPoint, wayInPercent, curveX, curveY);
+            float wayInPercent = i * step + step * phase;
+            _vectors[i] = GetPointBetween(startPoint, endPoint, wayInPercent, curveY, curveSpeedFade);
         }
         return _vectors;
     }
 
     /// <summary>
-    /// Parameter names differ from the caller's locals. The first curve adds height, the second
-    /// remaps progress. LerpUnclamped lets the remapped progress pass the end point.
+    /// The first curve adds height, the second remaps progress. LerpUnclamped lets the remapped
+    /// progress pass the end point.
     /// </summary>
     private Vector3 GetPointBetween(Vector3 start, Vector3 end, float way, AnimationCurve curveY, AnimationCurve curveSpeedFade)
     {
         way = curveSpeedFade.Evaluate(way);
         Vector3 result = Vector3.LerpUnclamped(start, end, way);
-        float m = curveY.Evaluate(way);
-        result.y += m;
+        result.y += curveY.Evaluate(way);
         return result;
     }
 
@@ -343,17 +335,17 @@ public class InputManager : SingletonMonobeh<InputManager>, IBeginDragHandler, I
             result.x = _minRange.position.x;
             _draggable.position = result;
 
-            Vector3 l = _draggable.localPosition;
+            Vector3 localPosition = _draggable.localPosition;
             if (_draggable.localPosition.z < _maxRange.localPosition.z)
             {
-                l.z = _maxRange.localPosition.z;
+                localPosition.z = _maxRange.localPosition.z;
             }
 
             if (_draggable.localPosition.z > _minRange.localPosition.z)
             {
-                l.z = _minRange.localPosition.z;
+                localPosition.z = _minRange.localPosition.z;
             }
-            _draggable.localPosition = l;
+            _draggable.localPosition = localPosition;
 
             _sphere.position = _draggable.position;
         }

@@ -46,7 +46,7 @@ public class SpheresDrawer : MonoBehaviour
         float time = Time.time * 1.5f;
         time -= (int) time;
 
-        float speedAddon = 1 / 15.0f;
+        float speedAddon = 1f / InputManager.TRAJECTORY_STEPS;
 
         for (int i = 0; i < positions.Length; i++)
         {
