@@ -201,7 +201,7 @@ public class GameManager : SingletonMonobeh<GameManager>
         {
             if (_levelSet.IsTutorial)
             {
-                AnalyticsBroker.TutorialStepCompleted((_currentPartIndex - 1));
+                AnalyticsBroker.TutorialStepCompleted(_currentPartIndex - 1);
             }
             AnalyticsBroker.MiniLevelEnd(PhasesManager.Instance.Progress.Currentlevel, (_currentPartIndex - 1), _currentScenarioSequenceText);
         }
@@ -264,15 +264,15 @@ public class GameManager : SingletonMonobeh<GameManager>
         {
             return;
         }
-        // _losed keeps repeated empty-ammo checks from starting a second GameOver; SetIncCount
+        // _lost keeps repeated empty-ammo checks from starting a second GameOver; SetIncCount
         // resets it.
-        if (!_losed)
+        if (!_lost)
         {
             SetColoredState();
             StartCoroutine(GameOver());
 
             OnPartChanged?.Invoke(new PartCountInfo(0, 0, false));
-            _losed = true;
+            _lost = true;
         }
     }
 
@@ -463,7 +463,7 @@ public class GameManager : SingletonMonobeh<GameManager>
             }
 
             RotationSequence sequence;
-            ScenarioInfo info = _config.WallBlocksConfig.GetRandomScenarioInfoForLevel((int)progressState.Currentlevel);
+            ScenarioInfo info = _config.WallBlocksConfig.GetRandomScenarioInfoForLevel(progressState.Currentlevel);
             if (info != null)
             {
                 _difficultyWallText.text = info.ToString();
@@ -506,7 +506,7 @@ public class GameManager : SingletonMonobeh<GameManager>
 
     [SerializeField] private ParticleSystem _confetti;
 
-    private bool _losed = false;
+    private bool _lost = false;
 
     private bool _inTransition;
 
@@ -533,7 +533,7 @@ public class GameManager : SingletonMonobeh<GameManager>
 
     private void SetIncCount(int count)
     {
-        _losed = false;
+        _lost = false;
         _inTransition = false;
         _maxCountOfInc = count;
         _countOfInc = _maxCountOfInc;
@@ -653,7 +653,7 @@ public class GameManager : SingletonMonobeh<GameManager>
         get
         {
             // Doubles per buyout within a part: with start_buyout 10 the prices are 10, 20, 40.
-            return ((int)(_config.game_settings.start_buyout * Mathf.Pow(2f, _buyOutTimes)));
+            return (int)(_config.game_settings.start_buyout * Mathf.Pow(2f, _buyOutTimes));
         }
     }
 
@@ -668,9 +668,9 @@ public class GameManager : SingletonMonobeh<GameManager>
 
     public void Buyout()
     {
-        int toBay = BuyoutPrice;
-        AnalyticsBroker.OutOfPaintAction(OutOfPaintAction.Coins, toBay);
-        RemoveCoinsCount(toBay);
+        int price = BuyoutPrice;
+        AnalyticsBroker.OutOfPaintAction(OutOfPaintAction.Coins, price);
+        RemoveCoinsCount(price);
     }
 
     private void TrySpawn()
@@ -725,13 +725,13 @@ public class GameManager : SingletonMonobeh<GameManager>
 
     public event Action<bool> OnProjectileAchieve;
 
-    private void OnProjectileResult(bool b)
+    private void OnProjectileResult(bool hit)
     {
-        if (!b)
+        if (!hit)
         {
             _missedThisTime = true;
         }
-        OnProjectileAchieve?.Invoke(b);
+        OnProjectileAchieve?.Invoke(hit);
     }
 
     public int CoinsCollected
