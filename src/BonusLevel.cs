@@ -9,9 +9,9 @@ public class BonusLevel : MonoBehaviour
     /// A hit adds progress, while a miss resets the meter only in the None state, so a filled
     /// (Achieved) meter survives a miss.
     /// </summary>
-    public void OnProjectileResult(bool hitted)
+    public void OnProjectileResult(bool hit)
     {
-        if (hitted)
+        if (hit)
         {
             AddProgress();
         }
@@ -124,12 +124,12 @@ public class BonusLevel : MonoBehaviour
         // returns.
         bool mainCoin = GameManager.Instance.CurrentCoin != null;
 
-        var poss = SphereDrawer.Instance.PositionsToSpawn(count, GameLevelObject.Instance.CurrentCapsule.transform, mainCoin);
-        for (int i = 0; i < poss.Count; i++)
+        var positions = SphereDrawer.Instance.PositionsToSpawn(count, GameLevelObject.Instance.CurrentCapsule.transform, mainCoin);
+        for (int i = 0; i < positions.Count; i++)
         {
             // Coins are parented to the current capsule, so they rotate with it and are destroyed
             // along with it.
-            var coin = Instantiate(_coinToSpawn, poss[i], Quaternion.identity, GameLevelObject.Instance.CurrentCapsule.transform);
+            var coin = Instantiate(_coinToSpawn, positions[i], Quaternion.identity, GameLevelObject.Instance.CurrentCapsule.transform);
             AddCoin(coin); 
         }
     }

@@ -83,13 +83,13 @@ public class BonusLevelAims : SingletonMonobeh<BonusLevelAims>
 
         for (int i = 0; i < _containers.Length; i++)
         {
-           var aconf = new AimConfig {
+           var config = new AimConfig {
                scale = UnityEngine.Random.Range(60, 100) / 100f,
                paddingY = UnityEngine.Random.value - 0.5f,
                paddingZ = UnityEngine.Random.value - 0.5f,
             };
 
-            _containers[i].Init(aconf);
+            _containers[i].Init(config);
         }
 
         _stopped = false;
@@ -209,9 +209,9 @@ public class BonusLevelAims : SingletonMonobeh<BonusLevelAims>
     /// <summary>
     /// Only a miss advances here. Hits advance through GoNextOnSuccess after a one-second delay.
     /// </summary>
-    private void OnProjectileAchieve(bool b)
+    private void OnProjectileAchieve(bool hit)
     {
-        if (!b)
+        if (!hit)
         {
             if (GameManager.Instance.CurrentLevelSet.IsTutorial)
             {
@@ -247,7 +247,7 @@ public class BonusLevelAims : SingletonMonobeh<BonusLevelAims>
     /// <summary>
     /// Hands out one projectile per target. The flag is re-armed only in TryGoNext.
     /// </summary>
-    public bool TryGetSpwan()
+    public bool TryGetSpawn()
     {
         if (_canSpawnProjectile)
         {

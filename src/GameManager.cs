@@ -683,7 +683,7 @@ public class GameManager : SingletonMonobeh<GameManager>
             // count.
             if (!SingletonMonobeh<BonusLevelAims>.Instance.Stopped)
             {
-                if (SingletonMonobeh<BonusLevelAims>.Instance.TryGetSpwan())
+                if (SingletonMonobeh<BonusLevelAims>.Instance.TryGetSpawn())
                 {
                     Spawn();
                 }
