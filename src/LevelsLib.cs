@@ -16,18 +16,18 @@ public class LevelsLib : ScriptableObject
         if (_absoluteLevels == null)
         {
             _absoluteLevels = new Dictionary<int, int>();
-            int tt = 1;
+            int absoluteLevel = 1;
             for (int i = 0; i < _tutorialSets.Length; i++)
             {
                 LevelSet set = _tutorialSets[i];
 
                 for (int j = 0; j < set.PartsCount; j++)
                 {
-                    _absoluteLevels.Add(AbsoluteLevelCode(i, j), tt);
-                    tt++;
+                    _absoluteLevels.Add(AbsoluteLevelCode(i, j), absoluteLevel);
+                    absoluteLevel++;
                 }
             }
-            _tutorialPartsCount = tt - 1;
+            _tutorialPartsCount = absoluteLevel - 1;
             // Each set is keyed by its level index: the tutorial count plus its place in _sets.
             for (int i = 0; i < _sets.Length; i++)
             {
@@ -35,8 +35,8 @@ public class LevelsLib : ScriptableObject
 
                 for (int j = 0; j < set.PartsCount; j++)
                 {
-                    _absoluteLevels.Add(AbsoluteLevelCode(_tutorialSets.Length + i, j), tt);
-                    tt++;
+                    _absoluteLevels.Add(AbsoluteLevelCode(_tutorialSets.Length + i, j), absoluteLevel);
+                    absoluteLevel++;
                 }
             }
         }
@@ -83,13 +83,13 @@ public class LevelsLib : ScriptableObject
         {
             _absoluteLevels.TryGetValue(AbsoluteLevelCode(level, miniLevel - 1), out result);
         }
-        int globalMiniLevel = level < _tutorialSets.Length ? 0 : (level - _tutorialSets.Length) / _sets.Length;
-        level -= globalMiniLevel * _sets.Length;
+        int wraps = level < _tutorialSets.Length ? 0 : (level - _tutorialSets.Length) / _sets.Length;
+        level -= wraps * _sets.Length;
         if (!_absoluteLevels.TryGetValue(AbsoluteLevelCode(level, miniLevel), out result))
         {
             _absoluteLevels.TryGetValue(AbsoluteLevelCode(level, miniLevel - 1), out result);
         }
-        result = result + (_absoluteLevels.Count - _tutorialPartsCount) * globalMiniLevel;
+        result = result + (_absoluteLevels.Count - _tutorialPartsCount) * wraps;
         
         return result;
     }

@@ -105,8 +105,7 @@ public class PhasesManager : SingletonMonobeh<PhasesManager>
     {
         // The fallback is the current in-memory setup, so a missing key keeps the field
         // initializer's values.
-        var json1 = JsonUtility.ToJson(_difficultySetup);
-        var json = PlayerPrefs.GetString("Difficulty", json1);
+        var json = PlayerPrefs.GetString("Difficulty", JsonUtility.ToJson(_difficultySetup));
         _difficultySetup = JsonUtility.FromJson<DifficultySetup>(json);
     }
 
