@@ -44,7 +44,7 @@ public class Activatable : MonoBehaviour
         {
             // Coroutines need an active host, so the delayed path is only taken when this object
             // is already active in the hierarchy.
-            StartCoroutine(ChangeActivationAfterTIme(_enableDelayTime, true,_animatable.PlayShow));
+            StartCoroutine(ChangeActivationAfterTime(_enableDelayTime, true,_animatable.PlayShow));
         }
         else
         {
@@ -90,7 +90,7 @@ public class Activatable : MonoBehaviour
         if (onResult != null) onResult();
     }
 
-    private IEnumerator ChangeActivationAfterTIme(float time, bool state, Action onResult = null)
+    private IEnumerator ChangeActivationAfterTime(float time, bool state, Action onResult = null)
     {
         if (time != 0)
             yield return new WaitForSeconds(time);

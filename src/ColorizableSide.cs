@@ -62,12 +62,12 @@ public class ColorizableSide : MonoBehaviour, IComparable
         }
     }
 
-    public void ColoizeMaterial()
+    public void ColorizeMaterial()
     {
         SetColorBlend(1);
     }
 
-    public void DeColoizeMaterial()
+    public void DecolorizeMaterial()
     {
         SetColorBlend(0);
     }
@@ -154,11 +154,11 @@ public class ColorizableSide : MonoBehaviour, IComparable
 
     public Collider[] Colliders { get => _colliders; set => _colliders = value; }
 
-    public void RecieveShadowsOn() {
-        SetRecieveShadows(true);
+    public void ReceiveShadowsOn() {
+        SetReceiveShadows(true);
     }
 
-    public void SetRecieveShadows(bool val)
+    public void SetReceiveShadows(bool val)
     {
         if (_renderers != null) {
             for (int i = 0; i < _renderers.Length; i++)

@@ -28,11 +28,11 @@ public class GameConfigBuilder
         WebClientEx webClient = GetWebClient();
         try
         {
-            string jsonFomServer = webClient.DownloadString(url);
+            string jsonFromServer = webClient.DownloadString(url);
             // The JSON is parsed before it is cached, so a string that fails to parse is never
             // stored.
-            GameConfig newConfig = JsonUtility.FromJson<GameConfig>(jsonFomServer);
-            PlayerPrefs.SetString("JsonSettings", jsonFomServer);
+            GameConfig newConfig = JsonUtility.FromJson<GameConfig>(jsonFromServer);
+            PlayerPrefs.SetString("JsonSettings", jsonFromServer);
             return newConfig;
         }
         catch (Exception e)
@@ -54,9 +54,9 @@ public class GameConfigBuilder
     {
         // Prefers the last cached server JSON and falls back to the built-in default serialized as
         // JSON.
-        string jsonFomLocal = PlayerPrefs.GetString("JsonSettings", defaultConfig.JsonTextData);
-        GameConfig newConfig = JsonUtility.FromJson<GameConfig>(jsonFomLocal);
-        PlayerPrefs.SetString("JsonSettings", jsonFomLocal);
+        string jsonFromLocal = PlayerPrefs.GetString("JsonSettings", defaultConfig.JsonTextData);
+        GameConfig newConfig = JsonUtility.FromJson<GameConfig>(jsonFromLocal);
+        PlayerPrefs.SetString("JsonSettings", jsonFromLocal);
         return newConfig;
     }
 }

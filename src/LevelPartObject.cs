@@ -82,13 +82,13 @@ public class LevelPartObject : MonoBehaviour
     {
         foreach(var side in _sides)
         {
-            side.DeColoizeMaterial();
+            side.DecolorizeMaterial();
         }
         for (int i = 0; i < progress.ColorizedCount; i++)
         {
             // Stored indices must be below _sides.Count.
             int indexToColorize = progress.IndexByNumber(i);
-            _sides[indexToColorize].ColoizeMaterial();
+            _sides[indexToColorize].ColorizeMaterial();
         }
     }
 
@@ -204,7 +204,7 @@ public class LevelPartObject : MonoBehaviour
         for (int i = 0; i < _sides.Count; i++)
         {
             // Only the side whose transform is the ground receives shadows.
-            _sides[i].SetRecieveShadows(_sides[i].transform == _ground);
+            _sides[i].SetReceiveShadows(_sides[i].transform == _ground);
         }
     }
 

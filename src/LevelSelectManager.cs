@@ -18,11 +18,11 @@ public class LevelSelectManager : MonoBehaviour
         GetComponentsInChildren<LevelSelectButton>(_buttons);
         if(_buttons.Count < lib.Count)
         {
-            var counts = lib.Count - _buttons.Count;
-            for (int i = 0; i < counts; i++)
+            var count = lib.Count - _buttons.Count;
+            for (int i = 0; i < count; i++)
             {
-                var go = Instantiate(_levelSelectButtonToInstantiate, _parent);
-                _buttons.Add(go);
+                var button = Instantiate(_levelSelectButtonToInstantiate, _parent);
+                _buttons.Add(button);
             }
         }
         // Buttons beyond the level count are not re-initialized.

@@ -36,8 +36,8 @@ public struct PartProgress
         _progress[_colorizedCount++] = (byte)colorizedNumber;
     }
 
-    public int IndexByNumber(int nuber)
+    public int IndexByNumber(int number)
     {
-        return _progress[nuber];
+        return _progress[number];
     }
 }

@@ -146,8 +146,7 @@ public class Projectile : MonoBehaviour
     private float GetEvaluateNormalizedIncrement(AnimationCurve curve)
     {
         var sample = curve.Evaluate(0.8f);
-        var normalized = sample * -5 / _flyTime;
-        return normalized;
+        return sample * -5 / _flyTime;
     }
 
     /// <summary>
@@ -176,17 +175,14 @@ public class Projectile : MonoBehaviour
 
         if (_state == ProjectileState.FlyingToTarget || _state == ProjectileState.JustFlying)
         {
-            Vector3 point;
-
             // Elapsed runs 0 to 1 over the flight and keeps growing past 1, so with unclamped lerp
             // the projectile flies on beyond the target.
-            var ellapsed = 1 - ((_endTime - Time.time) / _flyTime);
-            ellapsed = _curveSpeedFade.Evaluate(ellapsed);
-            point = Vector3.LerpUnclamped(_startPos, _targetPos, ellapsed);
-            var y = _curveY.Evaluate(ellapsed);
+            var elapsed = 1 - ((_endTime - Time.time) / _flyTime);
+            elapsed = _curveSpeedFade.Evaluate(elapsed);
+            Vector3 point = Vector3.LerpUnclamped(_startPos, _targetPos, elapsed);
 
             // The y curve adds an arc height on top of the straight line.
-            point.y += y;
+            point.y += _curveY.Evaluate(elapsed);
             transform.position = point;
         }
     }

@@ -69,9 +69,9 @@ public class SphereDrawer : SingletonMonobeh<SphereDrawer>
         Vector2 point = GetPointOnAngle(angle);
         float radius = transform.lossyScale.x * 0.5f;
         Vector2 pos = point * radius;
-        float addonRandmom = radius * 0.16f;
+        float addonRandom = radius * 0.16f;
         // Uniform in [-addon, +addon]; for radius 5 that is between -0.8 and +0.8.
-        float randomYaddon = addonRandmom - Random.value * addonRandmom * 2.0f;
+        float randomYaddon = addonRandom - Random.value * addonRandom * 2.0f;
         Vector3 newPivot = new Vector3(pos.x, 0, pos.y);
         newPivot = parent.rotation * newPivot;
         newPivot.y = randomYaddon + transform.position.y;

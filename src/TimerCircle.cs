@@ -20,13 +20,13 @@ public class TimerCircle : MonoBehaviour
         StopAllCoroutines();
         _loseScreen.gameObject.SetActive(true);
         gameObject.SetActive(true);
-        StartCoroutine(TimerCorutine(timer, callback));
+        StartCoroutine(TimerCoroutine(timer, callback));
     }
 
     /// <summary>
     /// The fill goes from 1 to 0 and the text shows whole seconds, truncated.
     /// </summary>
-    IEnumerator TimerCorutine(float timer, Action callback)
+    IEnumerator TimerCoroutine(float timer, Action callback)
     {
         var timeToEnd = Time.time + timer;
         // A timer of zero or less skips the loop and calls the callback on the first frame.

@@ -23,18 +23,18 @@ public class UvTranslator : MonoBehaviour
         // Drops the whole part of x so the offset does not keep growing across turns; the
         // repeating texture looks the same.
         offset.x -= (int)offset.x;
-        Vector2 tartgetOffset = offset + Vector2.right * _offsetMove;
+        Vector2 targetOffset = offset + Vector2.right * _offsetMove;
         float startTime = Time.time;
         while (Time.time < _time + startTime)
         {
             float currentTime = (Time.time - startTime) / _time;
             // Unclamped lerp lets curve overshoot go past the target.
-            Vector2 offsetCurrent = Vector2.LerpUnclamped(offset, tartgetOffset, _animationCurve.Evaluate(currentTime));
+            Vector2 offsetCurrent = Vector2.LerpUnclamped(offset, targetOffset, _animationCurve.Evaluate(currentTime));
             material.SetTextureOffset(_textureName, offsetCurrent);
             yield return null;
         }
         // Snaps to the exact target, since the last frame usually stops short.
-        material.SetTextureOffset(_textureName, tartgetOffset);
+        material.SetTextureOffset(_textureName, targetOffset);
     }
     /// <summary>
     /// Stopping all coroutines also stops the debug loop and any color blend in progress.

@@ -14,7 +14,7 @@ public class WallBlocksConfig
     /// </summary>
     public ScenarioInfo GetRandomScenarioInfoForLevel(int level)
     {
-        int difIndex = GetDificultyIndexByLevel(level);
+        int difIndex = GetDifficultyIndexByLevel(level);
         if (difIndex < _difficultySets.Length)
         {
             var scenario = _difficultySets[difIndex].GetRandomScenarioInfo(out int randomIndex);
@@ -30,7 +30,7 @@ public class WallBlocksConfig
     /// First set whose end reaches the level; past every end it falls back to the last set. Sets
     /// must be in ascending order of end.
     /// </summary>
-    private int GetDificultyIndexByLevel(int level)
+    private int GetDifficultyIndexByLevel(int level)
     {
         int maxIndex = _difficultySets.Length - 1;
         if (maxIndex <= 0)
