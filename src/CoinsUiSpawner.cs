@@ -31,10 +31,10 @@ public class CoinsUiSpawner : SingletonMonobeh<CoinsUiSpawner>
         yield return new WaitForSeconds(delayTime);
         // Rect bounds are shifted by the anchored position to give the zone's corners in anchored
         // space.
-        Vector2 topLeft = _coinsSpawnZone.rect.min + _coinsSpawnZone.anchoredPosition;
-        Vector2 bottomRight = _coinsSpawnZone.rect.max + _coinsSpawnZone.anchoredPosition;
-        float x = Random.Range(topLeft.x, bottomRight.x);
-        float y = Random.Range(topLeft.y, bottomRight.y);
+        Vector2 min = _coinsSpawnZone.rect.min + _coinsSpawnZone.anchoredPosition;
+        Vector2 max = _coinsSpawnZone.rect.max + _coinsSpawnZone.anchoredPosition;
+        float x = Random.Range(min.x, max.x);
+        float y = Random.Range(min.y, max.y);
         RectTransform coin = Instantiate(_toInstantiate, _canvas.transform);
         coin.anchoredPosition = new Vector3(x, y, 0);
         Vector3 coinStart = coin.position;

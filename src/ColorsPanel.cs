@@ -32,7 +32,7 @@ public class ColorsPanel : MonoBehaviour
             toggle.OnActivated += OnToggleChanged;
     }
 
-    public void InitByIndixies(List<int> indexes, MaterialsLib lib)
+    public void InitByIndices(List<int> indexes, MaterialsLib lib)
     {
         _lib = lib;
         if (_toggles.Count < indexes.Count)

@@ -239,13 +239,13 @@ public class GameLevelObject : SingletonMonobeh<GameLevelObject>
 
         predictionPart.TurnOffRenderers();
 
-        int seqOld = 0;
+        int phaseCounter = 0;
         // Reads the first phase's speed without touching the sequence's own cursor.
-        float oldspeed = sequence.GetNextPhase(ref seqOld).speed;
+        float firstSpeed = sequence.GetNextPhase(ref phaseCounter).speed;
 
         // The clone is rotated ahead by speed × coefficient × fly time, which is where the real
         // part will be when the projectile lands.
-        float showAngle = _currentCapsule.SpeedCoef * oldspeed * GameManager.Instance.Config.game_settings.fly_time;
+        float showAngle = _currentCapsule.SpeedCoef * firstSpeed * GameManager.Instance.Config.game_settings.fly_time;
 
         predictionPart.transform.RotateAround(predictionPart.transform.position, Vector3.up, showAngle);
         part.SetPredictionClone(predictionPart);

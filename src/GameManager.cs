@@ -580,10 +580,10 @@ public class GameManager : SingletonMonobeh<GameManager>
     {
         UpdateColorOfCurrent();
         _simpleColorsPanel.OnToggled += OnColorIndexChanged;
-        _simpleColorsPanel.InitByIndixies(SimplePanelIndixies, _lib);
+        _simpleColorsPanel.InitByIndices(SimplePanelIndices, _lib);
     }
 
-    private List<int> SimplePanelIndixies
+    private List<int> SimplePanelIndices
     {
         get
         {

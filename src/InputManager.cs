@@ -409,7 +409,7 @@ public class InputManager : SingletonMonobeh<InputManager>, IBeginDragHandler, I
     /// <summary>
     /// Always true, so the single-shot branch in OnPointerDown is never reached.
     /// </summary>
-    private bool continuesShooting => true;
+    private bool continuousShooting => true;
     bool _pressed = false;
 
     [SerializeField] bool _ifAlternativeControlls;
@@ -420,7 +420,7 @@ public class InputManager : SingletonMonobeh<InputManager>, IBeginDragHandler, I
     {
         if (_ifAlternativeControlls == true)
         {
-            if (continuesShooting == true)
+            if (continuousShooting == true)
             {
                 _pressed = true;
             }

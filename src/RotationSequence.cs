@@ -19,9 +19,9 @@ public class RotationSequence {
     /// </summary>
     private void SetFromString(string text) {
         phases.Clear();
-        var commaSeparatedString = text.Split(';');
-        foreach(var separatedString in commaSeparatedString)
-            phases.Add(new RotationPhase(separatedString));
+        var segments = text.Split(';');
+        foreach(var segment in segments)
+            phases.Add(new RotationPhase(segment));
     }
 
     /// <summary>

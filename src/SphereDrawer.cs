@@ -75,7 +75,7 @@ public class SphereDrawer : SingletonMonobeh<SphereDrawer>
         Vector3 newPivot = new Vector3(pos.x, 0, pos.y);
         newPivot = parent.rotation * newPivot;
         newPivot.y = randomYaddon + transform.position.y;
-        float radiusPivot = 0.5f;
+        float castRadius = 0.5f;
         Vector3 raycastPivot = newPivot + parent.position;
         raycastPivot.y = randomYaddon + transform.position.y;
         Vector3 dir = parent.position - raycastPivot;        
@@ -85,7 +85,7 @@ public class SphereDrawer : SingletonMonobeh<SphereDrawer>
         // With no hit the point moves radius-1 inward, so a radius of 1 or less leaves it on the
         // circle or pushes it outward.
         float distance = radius - 1;
-        if (Physics.SphereCast(ray, radiusPivot, out hit, distance, GlobalConstants.ColorizableMask))
+        if (Physics.SphereCast(ray, castRadius, out hit, distance, GlobalConstants.ColorizableMask))
         {
             raycastPivot = hit.point - minimalDistance * ray.direction;
         }

@@ -47,13 +47,13 @@ public class WallBlockOrbit : MonoBehaviour
         _rotator.SetRotationSequence(sequence);
         _rotors.SetCount(walls.Length);
         var list = _rotors.Items;
-        float addon = UnityEngine.Random.value * 360;
+        float startAngle = UnityEngine.Random.value * 360;
         // An empty array gives infinity here, but the loop does not run.
-        float add = 360.0f / walls.Length;
+        float step = 360.0f / walls.Length;
         for (int i = 0; i < walls.Length; i++)
         {
             var type = walls[i];
-            list[i].SetWall(_range, addon + i * add, type, _wallsProvider);
+            list[i].SetWall(_range, startAngle + i * step, type, _wallsProvider);
         }
     }
 }

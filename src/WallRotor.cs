@@ -12,8 +12,8 @@ public class WallRotor : MonoBehaviour
     /// </summary>
     public void SetWall(float range, float addonDegree, BlockWallType type, WallsData wallsProvider)
     {
-        var firstWall = wallsProvider.GetWallPrefabBySize(type);
-        if (firstWall == null)
+        var wallPrefab = wallsProvider.GetWallPrefabBySize(type);
+        if (wallPrefab == null)
             return;
         transform.localRotation = Quaternion.Euler(0, addonDegree, 0);
         if (_rotorWallRoot.childCount > 0)
@@ -24,7 +24,7 @@ public class WallRotor : MonoBehaviour
             _currentWallBlock = null;
         }
 
-        _currentWallBlock = Instantiate(firstWall, _rotorWallRoot);
+        _currentWallBlock = Instantiate(wallPrefab, _rotorWallRoot);
         _rotorWallRoot.localRotation = Quaternion.identity;
         _rotorWallRoot.localPosition = new Vector3(0, 0, -range);
     }
