@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>J5, J6, J7, J11, J12: part and level finished, bonus round, coins, bonus meter.</summary>
+/// <summary>Part and level finished, bonus round, coins, bonus meter.</summary>
 public class FlowTests
 {
     private static string[] Icons() =>

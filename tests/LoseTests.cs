@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>J8, J9, J10: losing on a wall, buyout, continue by ad.</summary>
+/// <summary>Losing on a wall, buyout, continue by ad.</summary>
 public class LoseTests
 {
     private static readonly string WithWalls = string.Format(StartTests.AtLevel, 2);

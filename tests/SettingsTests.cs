@@ -6,7 +6,7 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>J13 to J16 and the level view's slide: tutorial, settings, level select, texts.</summary>
+/// <summary>Tutorial, settings, level select, texts, and the level view's slide.</summary>
 public class SettingsTests
 {
     private static T Field<T>(object target, string name) =>

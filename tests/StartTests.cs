@@ -8,7 +8,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>J1 to J4: launch, game config, tap to play, aim and throw.</summary>
+/// <summary>Launch, game config, tap to play, aim and throw.</summary>
 public class StartTests
 {
     public const string AtLevel = "{{\"Progress\":\"{{\\\"_currentlevel\\\":{0}}}\"}}";
