@@ -24,7 +24,7 @@ public class BonusLevelAims : SingletonMonobeh<BonusLevelAims>
     /// Maps each score collider to its ring value and owning container. Awake throws on a duplicate
     /// collider.
     /// </summary>
-    private Dictionary<Collider, AimPartInfo> _aimConfigs = new Dictionary<Collider, AimPartInfo>();
+    private Dictionary<Collider, AimPartInfo> _aimParts = new Dictionary<Collider, AimPartInfo>();
     private List<CollidedInfo> _infos = new List<CollidedInfo>();
     private struct CollidedInfo
     {
@@ -65,7 +65,7 @@ public class BonusLevelAims : SingletonMonobeh<BonusLevelAims>
         {
             foreach (var field in _containers[i].ScoreFields)
             {
-                _aimConfigs.Add(field.Collider, new AimPartInfo(field.Score, _containers[i], field.Collider, field));
+                _aimParts.Add(field.Collider, new AimPartInfo(field.Score, _containers[i], field.Collider, field));
             }
         }
         Reset();
@@ -153,7 +153,7 @@ public class BonusLevelAims : SingletonMonobeh<BonusLevelAims>
             var collider = info.collider;
             var sys = info.system;
             AimPartInfo aimInfo;
-            if (_aimConfigs.TryGetValue(collider, out aimInfo))
+            if (_aimParts.TryGetValue(collider, out aimInfo))
             {
                 sys.transform.position = projPos;
                 sys.Play();
@@ -172,7 +172,7 @@ public class BonusLevelAims : SingletonMonobeh<BonusLevelAims>
                 var collider = info.collider;
                 var sys = info.system;
                 AimPartInfo aimInfo;
-                if (_aimConfigs.TryGetValue(collider, out aimInfo))
+                if (_aimParts.TryGetValue(collider, out aimInfo))
                 {
                     RaycastHit r;
                     // With several contacts, a ray along +Z through the projectile (from z-5, 10

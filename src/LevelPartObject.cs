@@ -71,8 +71,7 @@ public class LevelPartObject : MonoBehaviour
 
     public PartProgress GetProgressAsBlank()
     {
-        PartProgress progress = new PartProgress(_stringId);
-        return progress;
+        return new PartProgress(_stringId);
     }
 
     /// <summary>

@@ -16,9 +16,7 @@ public class ObjectTranslator : MonoBehaviour
     /// </summary>
     private float Way(float whenEnd, float length)
     {
-        var now = Time.time;
-
-        return 1f - (whenEnd - now) / length;
+        return 1f - (whenEnd - Time.time) / length;
     }
 
     private IEnumerator MoveNext(float time, Transform tr, Transform start, Transform end,
